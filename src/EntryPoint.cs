@@ -16,10 +16,10 @@ namespace Huxley.ServerLocator.WindowsService
         /// Created on first use so that file logging is set up before any logger is handed out; the
         /// first access is in Main.
         /// </summary>
-        private static readonly Lazy<ILogger> LazyLogger = new Lazy<ILogger>(GetLogManager);
+        private static readonly Lazy<ILogger> LazyLogger = new Lazy<ILogger>(CreateLogger);
         private static ILogger Logger { get { return LazyLogger.Value; } }
 
-        static ILogger GetLogManager()
+        static ILogger CreateLogger()
         {
             var commonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             // Logs go under the machine-wide application data folder, so every account the service
